@@ -1,15 +1,10 @@
 using System;
 using UnityEngine;
 using RenvaTra.Applications;
-using RenvaTra.Modules.Inputs;
 using RenvaTra.Modules.AudioManagers;
 using RenvaTra.ProgrammableResource;
 using RenvaTra.InCommon;
-using RenvaTra.InCommon.Applications;
 using RenvaTra.ProgrammableValidation;
-using RenvaTra.StoryTellers.Support;
-using RenvaTra.StoryTellers;
-using RenvaTra.Modules.Notification;
 
 /// <summary>
 /// Plays sound items by ID through the mixer. Each public method catches every exception and only

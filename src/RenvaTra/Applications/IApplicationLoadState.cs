@@ -4,8 +4,6 @@ using RenvaTra;
 using RenvaTra.Globalization;
 using RenvaTra.ChainReactions;
 using RenvaTra.InCommon;
-using RenvaTra.SaveLoad;
-using RenvaTra.Utilities;
 
 namespace RenvaTra.Applications
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using TimelineItemCache = System.Collections.Generic.Dictionary<string, UnityEngine.GameObject>;
-using RenvaTra.Timelines;
 using RenvaTra.InCommon;
 using RenvaTra.InCommon.StateMachines;
 

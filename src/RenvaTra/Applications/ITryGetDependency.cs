@@ -1,4 +1,3 @@
-using RenvaTra.Scenes;
 
 namespace RenvaTra.Applications
 {

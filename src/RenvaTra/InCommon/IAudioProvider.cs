@@ -8,7 +8,7 @@ namespace RenvaTra.InCommon
     {
         void Play(string audioItemID);
         void PlayUnique(string audioItemID);
-        void StopChannel(string channel, float fadeOutTime);
+        void StopChannel(string channel, float fadeOutTime = 0);
         void PauseChannel(string channel);
         void PlayChannel(string channel);
         void SetChannelMute(string channel, bool value);

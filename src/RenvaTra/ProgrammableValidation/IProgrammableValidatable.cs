@@ -1,5 +1,4 @@
 using RenvaTra.InCommon;
-using RenvaTra.ProgrammableValidation.FX;
 
 namespace RenvaTra.ProgrammableValidation
 {

@@ -1,4 +1,3 @@
-using RenvaTra.ArchEx.MessageSystem;
 
 using UnityEngine;
 
