@@ -1,0 +1,11 @@
+namespace RenvaTra.Globalization
+{
+	public static class Globalizer
+	{
+		public enum Language
+		{
+			English,
+			Swedish
+		}
+	}
+}
