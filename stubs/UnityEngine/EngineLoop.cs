@@ -154,6 +154,7 @@ namespace UnityEngine
 
 		internal static void Toggled(Behaviour b, bool on)
 		{
+			if (b is UI.Button && loaded && InScene(b.go)) Print("Button " + b.name + (on ? ": enabled" : ": disabled"));
 			if (!b.awoken) { Wake(b); return; }
 			if (b.destroyed || !b.go.activeInHierarchy || !InScene(b.go)) return;
 			Send(b, on ? "OnEnable" : "OnDisable");
