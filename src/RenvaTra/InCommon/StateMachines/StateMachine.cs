@@ -33,11 +33,5 @@ namespace RenvaTra.InCommon.StateMachines
 			if (currentState != null)
 				currentState.FixedUpdate();
 		}
-
-		public void OnApplicationPaused(bool pPaused)
-		{
-			if (currentState != null)
-				currentState.OnApplicationPaused(pPaused);
-		}
 	}
 }

@@ -180,8 +180,9 @@ namespace RenvaTra.Modules.KungFurys
             // hitBy is kept because later death states and forces read it.
             hitBy = incomingAttack;
             moveState = MoveState.None;
-            // Halts LateUpdate behaviour until the hit reaction releases it.
+            // Halts LateUpdate behaviour until the hit reaction releases it; an attack still playing is dropped.
             cooldown = true;
+            animatorStateMachine.ClearAll();
 
             // Play hit sound
             string[] hitSoundEffect = incomingAttack.GetHitSFXIDForEnemyType( type );
