@@ -46,7 +46,8 @@ namespace UnityEngine
 		public static void Load() { loaded = true; foreach (var b in Behaviours()) Wake(b); }
 
 		public static void Hold(KeyCode key) => hold.Add(key);
-		public static void Type(string label, string text) => typed[label] = text;
+		// The label is matched without its surrounding spaces.
+		public static void Type(string label, string text) => typed[label.Trim()] = text;
 
 		// A Button's GameObject (active) by name: its onClick runs now. Else an OnGUI button label, answered next frame.
 		public static void Click(string name)

@@ -28,7 +28,7 @@ namespace UnityEngine
 		}
 		public static string TextField(string text, params GUILayoutOption[] options)
 		{
-			if (EngineLoop.label != null && EngineLoop.typed.Remove(EngineLoop.label, out var t)) text = t;
+			if (EngineLoop.label != null && EngineLoop.typed.Remove(EngineLoop.label.Trim(), out var t)) text = t;
 			EngineLoop.Draw("field: " + text);
 			return text;
 		}
