@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using RenvaTra.InCommon;
+using RenvaTra.ProgrammableValidation;
 
 namespace RenvaTra.Applications
 {
@@ -15,7 +16,7 @@ namespace RenvaTra.Applications
 		void Start()
 		{
 			foreach (ApplicationModule module in modules)
-				module.Validate(message => Debug.LogError(message.ToString()));
+				module.Validate(PVAssert.LogError);
 			foreach (ApplicationModule module in modules)
 				module.OnLoadComplete();
 		}
