@@ -36,10 +36,10 @@ public class FacebookTestRunnerTests
 	public void FeedSharesTheEditedFieldsAndInvitesGoToTheDialogOrEachTestUser() {
 		Scene.Load("fbtest");
 		LoggedIn();
-		EngineLoop.Type("Link Name (optional): ", "Kung Fury");
+		EngineLoop.Type("Link Name (optional): ", "Sample Link");
 		EngineLoop.Type("To Id (optional): ", "42");
 		Click("Feed");
-		Assert.Contains("Facebook feed would share to '42': Kung Fury | This is a caption ... | This is a description ... | http://www.studio.example", L);
+		Assert.Contains("Facebook feed would share to '42': Sample Link | This is a caption ... | This is a description ... | http://www.studio.example", L);
 		Click("Invite");
 		Click("Invite: tester@studio.example (100000000000001)");
 		Click("Invite: dev@studio.example (100000000000002)");

@@ -56,7 +56,7 @@ public class PostGameTests
 		Play();
 		Die(3000);
 		Assert.True(Idle);
-		Assert.Equal(new[] { "1. KUNG 50000", "2. FURY 30000", "3. HACK 20000", "4. LAZR 10000", "5. DINO 5000", "6. YOU 3000", "7. COPS 2500", "8. BYTE 1000" }, Rows);
+		Assert.Equal(new[] { "1. NEON 50000", "2. ZAPP 30000", "3. HACK 20000", "4. LAZR 10000", "5. DINO 5000", "6. YOU 3000", "7. COPS 2500", "8. BYTE 1000" }, Rows);
 		Assert.True(View.continueButton.gameObject.activeSelf);
 		Assert.False(View.purchaseButton.gameObject.activeSelf || View.restorePurchaseButton.gameObject.activeSelf || View.facebookButton.gameObject.activeSelf);
 		Scene.NoErrors();

@@ -21,8 +21,8 @@ namespace RenvaTra.Modules.KungFurys
 		public HighscoreEntry[] defaultHighscore {
 			get {
 				return new HighscoreEntry[] {
-					new HighscoreEntry (50000, "KUNG", "DEFAULT1"),
-					new HighscoreEntry (30000, "FURY", "DEFAULT2"),
+					new HighscoreEntry (50000, "NEON", "DEFAULT1"),
+					new HighscoreEntry (30000, "ZAPP", "DEFAULT2"),
 					new HighscoreEntry (20000, "HACK", "DEFAULT3"),
 					new HighscoreEntry (10000, "LAZR", "DEFAULT4"),
 					new HighscoreEntry (5000, "DINO", "DEFAULT5"),
