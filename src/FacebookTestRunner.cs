@@ -240,6 +240,7 @@ public class FacebookTestRunner : MonoBehaviour
             inviteData.title = string.Format("So {0} right?", "title");
             inviteData.message = string.Format("So {0} right?", "message");
             inviteData.callback = OnInviteCallback;
+            inviteData.to = null;
             Invite(inviteData);
         }
 
@@ -250,8 +251,6 @@ public class FacebookTestRunner : MonoBehaviour
                 inviteData.title = string.Format("So {0} right?", "title");
                 inviteData.message = string.Format("So {0} right?", "message");
                 inviteData.callback = OnInviteCallback;
-                // inviteData is a field, so this recipient stays in `to` for later presses of the
-                // plain Invite button.
                 inviteData.to = new[] { entry.Key };
                 Invite(inviteData);
             }
@@ -392,6 +391,11 @@ public class FacebookTestRunner : MonoBehaviour
 
     private void OnLoadScoresResult(FBResult result) 
     {
+        if (result.Error != null) {
+            Debug.Log(string.Format("OnScoresCallback: {0}", result.Error));
+            return;
+        }
+
         // Expects a "data" list of entries, each with "score" and a "user" holding "id" and
         // "name".
         var data = Json.Deserialize(result.Text) as Dictionary<string, object>;
@@ -405,11 +409,6 @@ public class FacebookTestRunner : MonoBehaviour
             Debug.Log(string.Format("score: {0}", entry["score"]));
             Debug.Log(string.Format("id: {0}", user["id"]));
             Debug.Log(string.Format("name: {0}", user["name"]));
-        }
-        
-        if (result.Error != null) {
-            Debug.Log(string.Format("OnScoresCallback: {0}", result.Error));
-            return;
         }
         
         // A fresh list replaces the shown scores only after the error check has passed.

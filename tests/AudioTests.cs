@@ -175,6 +175,21 @@ public class AudioTests
 	}
 
 	[Fact]
+	public void ABusWithoutOutput_StillPlaysItsChannels_Silent()
+	{
+		var am = Load();
+		var mixer = Scene.Find<AudioMixer>();
+		var loose = New<AudioBusDefinition>("loose"); loose.volume = 1;
+		mixer.AddBus(loose); // as a bus whose output names no bus of the mixer
+		var ch = New<AudioChannelDefinition>("sfxLoose"); ch.volume = 1; ch.output = loose;
+		mixer.AddChannel(ch);
+		Item(am, "sfxL", "sfxLoose");
+		int m = Scene.Mark();
+		am.Play("sfxL");
+		Assert.Equal(new[] { "Audio sfxLoose: play sfxL volume=0.00 mute=False" }, Scene.Since(m));
+	}
+
+	[Fact]
 	public void UnknownItemChannelOrBus_OnlyLogsWarnings()
 	{
 		var am = Load();

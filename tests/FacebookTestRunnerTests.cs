@@ -78,6 +78,9 @@ public class FacebookTestRunnerTests
 		EngineLoop.Type("new score", "abc");
 		Click("Save score");
 		Assert.Contains(L, l => l.StartsWith("OnSaveScoreResult Error: (#100) score must be an integer"));
+		FB.AppId = ""; // a leaderboard request that the service refuses
+		Click("Load Leaderboard");
+		Assert.Contains(L, l => l.StartsWith("OnScoresCallback: Unsupported request"));
 		Scene.NoErrors();
 	}
 }

@@ -171,19 +171,23 @@ public class GameTests
 	[InlineData(true, false, "plain")]
 	public void KungFuryPP_SetsMaterialEachFrameAndBlitsThroughItOnlyWhereSupported(bool imageEffects, bool shader, string blit)
 	{
+		var shared = typeof(KungFuryPP).GetField("sharedMaterial", BindingFlags.NonPublic | BindingFlags.Static);
+		shared.SetValue(null, null); // one left by an earlier scene
 		Load(() => { SystemInfo.supportsImageEffects = imageEffects; if (!shader) Scene.Find<KungFuryPP>().kungFuryPPShader = null; });
 		var pp = Scene.Find<KungFuryPP>();
 		try
 		{
-			var mat = (Material)typeof(KungFuryPP).GetField("sharedMaterial", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			var mat = (Material)shared.GetValue(null);
 			for (int i = 0; i < 2; i++)
 			{
 				EngineLoop.Frames(1);
 				Assert.Equal(blit, EngineLoop.lastBlit);
+				if (blit == "plain") continue;
 				Assert.Equal(pp.warmFill + Mathf.Sin(Time.time * 1.33f) * 0.15f, mat.GetFloat("_ColorFill0"), 5);
 				Assert.InRange(mat.GetFloat("_Saturation"), 0.85f, 1f);
 				Assert.Equal(pp.scanlines, mat.GetFloat("_Scanlines"));
 			}
+			Scene.NoErrors();
 		}
 		finally { pp.enabled = false; } // drops the shared material, which outlives the scene here
 	}

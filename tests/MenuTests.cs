@@ -77,6 +77,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void SecondButton_BeforeTheFirstScreenOpens_OpensOnlyTheSecond()
+	{
+		Scene.Load("menu");
+		EngineLoop.Frames(20);
+		int m = Scene.Mark();
+		EngineLoop.Click("ButtonEnergy");
+		EngineLoop.Frames(3);
+		EngineLoop.Click("ButtonWeapons");
+		EngineLoop.Frames(60);
+		InOrder(m, "Animator ArcadeGUIRoot: #energy", "Animator ArcadeGUIRoot: #weapons", "Animator ViewWeapons: #show", "Button ButtonHomeWeapons: enabled");
+		Assert.DoesNotContain("Animator ViewEnergy: #show", Scene.Since(m));
+		Scene.NoErrors();
+	}
+
+	[Fact]
 	public void ViewHome_ReportsAMissingButtonPath()
 	{
 		EngineLoop.Reset();

@@ -84,7 +84,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Shader shader { get; set; }
-		public Material(Shader shader) { this.shader = shader; name = shader?.name; }
+		public Material(Shader shader) { this.shader = shader ?? throw new System.ArgumentNullException("shader"); name = shader.name; }
 		public void SetFloat(string name, float value) => floats[name] = value;
 		public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
 	}

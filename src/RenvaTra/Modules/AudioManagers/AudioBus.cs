@@ -35,7 +35,7 @@ namespace RenvaTra.Modules.AudioManagers
 
         public bool Mute {
 			// True when this bus or any bus further up the output chain is muted.
-			get { return mute || Output.Mute; }
+			get { return mute || (Output != null && Output.Mute); }
 			set {
 				mute = value; 
 				UpdateOutputVolume();

@@ -80,6 +80,7 @@ using System;
 		}
 
 		public void Update() {
+			if (!isSupported) return;
 
 			material.SetFloat("_RasterSize", rasterSize);
 			// The fills oscillate ±0.15 around the set value. For example, warmFill 0.2 swings

@@ -24,6 +24,7 @@ namespace RenvaTra.Modules.ArcadeGUIs.States {
 
 		public override void End() {
 			base.End();
+			if (view == null) return;
 			view.TransitionToHide(delegate() {
 				view.DissableButtons();
 			});

@@ -22,6 +22,7 @@ namespace RenvaTra.Modules.ArcadeGUIs.States {
 
 		public override void End() {
 			base.End();
+			if (view == null) return;
 			// The hide animation starts at once on End. The buttons are disabled only in its
 			// completion callback.
 			view.TransitionToHide(delegate() {
